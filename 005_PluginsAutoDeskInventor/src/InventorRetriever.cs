@@ -22,6 +22,28 @@ namespace Plugins.AutoDeskInventor
         {
             return application.Name().Contains("Inventor", StringComparison.OrdinalIgnoreCase);
         }
+        /// <summary>
+        /// Asks the running application; while it is busy, the last document seen in the same
+        /// window is given instead.
+        /// </summary>
+        protected override DocumentInfo GetDocumentInfo(ApplicationInfo application)
+        {
+            try
+            {
+                var document = QueryActiveProject();
+                _cachedProjects[application.Title] = document;
+                return document;
+            }
+            catch (COMException ex) when ((uint)ex.HResult == RpcServerCallRetryLater)
+            {
+                return _cachedProjects.TryGetValue(application.Title, out var cached) ? cached : null;
+            }
+            catch (Exception ex)
+            {
+                ex.Report();
+                return null;
+            }
+        }
         private DocumentInfo QueryActiveProject()
         {
             dynamic app = null;
@@ -37,9 +59,9 @@ namespace Plugins.AutoDeskInventor
 
                 DocumentInfo document = new DocumentInfo();
 
-                document.Filename = Path.GetFileName(filenameFull);
-                document.DisplayName = filenameFull;
-                document.ProjectDuration = "Inventor";
+                document.SetDocumentName(Path.GetFileName(filenameFull));
+                document.SetFilePath(filenameFull);
+                document.SetDocumentType("Inventor");
                 return document;
             }
             finally

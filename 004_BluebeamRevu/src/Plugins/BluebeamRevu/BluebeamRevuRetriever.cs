@@ -59,9 +59,10 @@ namespace Plugins.BluebeamRevu
                 UpdateBaseDocInfos(applicationProcessId);
 
                 var baseDocInfos = CollectionExtensions.GetValueOrDefault(BaseDocInfosByPid, applicationProcessId);
+                // Keys are lowercased file names, so the title is lowercased for the lookup too.
                 var baseDocInfo = baseDocInfos == null
                     ? null
-                    : DictionaryExtensions.GetValueOrDefault<string, DocumentRecord>(baseDocInfos, title.TrimEnd('*'));
+                    : DictionaryExtensions.GetValueOrDefault<string, DocumentRecord>(baseDocInfos, title.TrimEnd('*').ToLower());
 
                 if (baseDocInfo == null)
                 {
@@ -102,7 +103,8 @@ namespace Plugins.BluebeamRevu
                     return null;
                 }
 
-                if (!match.Success && match.Groups.Count < 2)
+                // A failed match gives null, so the next pattern is tried.
+                if (!match.Success || match.Groups.Count < 2)
                 {
                     return null;
                 }
