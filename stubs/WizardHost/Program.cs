@@ -10,6 +10,7 @@ using ClientPlugins.Timelines.OutlookCalendar.Wizard;
 using Finkit.ManicTime.Plugins;
 using Finkit.ManicTime.Plugins.Activities;
 using Finkit.ManicTime.Plugins.Groups;
+using Finkit.ManicTime.Plugins.Timelines;
 using Finkit.ManicTime.Shared.AppSettings;
 using OutlookStandIn;
 
