@@ -9,7 +9,7 @@ internal class EmbeddedData {
     public static double GetDouble(int index) { return TableStore.Instance.DoubleValues[index]; }
 
     public static Array DeserializeArray(Byte[] data) {
-        using (System.IO.MemoryStream stream = q.bn(new MemoryStream(data))) {
+        using (System.IO.MemoryStream stream = p.bg(new MemoryStream(data))) {
             return TableStore.ReadArray(stream);
         }
     }
@@ -44,7 +44,7 @@ internal class EmbeddedData {
         }
 
         private TableStore() {
-            Stream stream = q.bn(Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName.Invoke()));
+            Stream stream = p.bg(Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName.Invoke()));
             ReadTables(stream);
         }
 

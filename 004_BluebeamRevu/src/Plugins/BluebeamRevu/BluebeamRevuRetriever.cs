@@ -103,8 +103,7 @@ namespace Plugins.BluebeamRevu
                     return null;
                 }
 
-                // A failed match gives null, so the next pattern is tried.
-                if (!match.Success || match.Groups.Count < 2)
+                if (!match.Success && match.Groups.Count < 2)
                 {
                     return null;
                 }

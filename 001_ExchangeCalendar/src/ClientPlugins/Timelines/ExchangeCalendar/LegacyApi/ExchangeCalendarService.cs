@@ -27,7 +27,7 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.LegacyApi
 			{
 				StartDate = from,
 				EndDate = to,
-				MaxEntriesReturned = e.d(13),
+				MaxEntriesReturned = EmbeddedData.GetInt(13),
 				MaxEntriesReturnedSpecified = true
 			};
 			return FindCalendarItems(exchangeServicePortTypeClient, item);

@@ -3,22 +3,22 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using ClientPlugins.Timelines.ExchangeCalendar.LegacyApi;
-using Oblatix.ManicTime.Client.Main.Views;
-using Oblatix.ManicTime.Client.Views;
-using Oblatix.ManicTime.Common;
-using Oblatix.ManicTime.Common.Core;
-using Oblatix.ManicTime.Common.Localization;
-using Oblatix.ManicTime.Common.Servers.Repositories;
-using Oblatix.ManicTime.Plugins;
-using Oblatix.ManicTime.Plugins.Timelines;
-using Oblatix.ManicTime.Shared;
-using Oblatix.ManicTime.Shared.AppSettings;
-using Oblatix.ManicTime.Shared.Helpers;
-using Oblatix.ManicTime.Shared.Logging;
+using Finkit.ManicTime.Client.Main.Views;
+using Finkit.ManicTime.Client.Views;
+using Finkit.ManicTime.Common;
+using Finkit.ManicTime.Common.Core;
+using Finkit.ManicTime.Common.Localization;
+using Finkit.ManicTime.Common.Servers.Repositories;
+using Finkit.ManicTime.Plugins;
+using Finkit.ManicTime.Plugins.Timelines;
+using Finkit.ManicTime.Shared;
+using Finkit.ManicTime.Shared.AppSettings;
+using Finkit.ManicTime.Shared.Helpers;
+using Finkit.ManicTime.Shared.Logging;
 
 namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 {
-	public partial class AddExchangeCalendarSourceTimelineViewModel : global::Oblatix.ManicTime.Client.Views.WizardModel<TimelineEditorWizardState>
+	public partial class AddExchangeCalendarSourceTimelineViewModel : global::Finkit.ManicTime.Client.Views.WizardModel<TimelineEditorWizardState>
 	{
 		private readonly ITimelineFactory timelineFactory;
 
@@ -231,7 +231,7 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 			}
 			// New timelines get a fixed default color; edited ones keep the color they already
 			// have.
-			return ColorHelper.RgbValuesToColor((byte)e.d(9), (byte)e.d(10), (byte)e.d(11));
+			return ColorHelper.RgbValuesToColor((byte)EmbeddedData.GetInt(9), (byte)EmbeddedData.GetInt(10), (byte)EmbeddedData.GetInt(11));
 		}
 
 		public override WizardModel<TimelineEditorWizardState> GetNextPage()
@@ -243,6 +243,45 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 		/// Single-page wizard: there is no next page, so finishing happens from this page.
 		/// </summary>
 		public override bool IsLastPage => true;
+
+		private bool SaveTimeline()
+		{
+			if (!IsAuthSuccess)
+			{
+				return false;
+			}
+			try
+			{
+				ExchangeCalendarTimeline exchangeCalendarTimeline;
+				if (base.State.EditedTimeline == null)
+				{
+					exchangeCalendarTimeline = (ExchangeCalendarTimeline)timelineFactory.Create("Exchange", "Exchange");
+					exchangeCalendarTimeline.SourceTypeName = "Exchange";
+				}
+				else
+				{
+					exchangeCalendarTimeline = (ExchangeCalendarTimeline)base.State.EditedTimeline;
+				}
+				exchangeCalendarTimeline.DisplayName = (string.IsNullOrEmpty(Title) ? base.Name : Title);
+				exchangeCalendarTimeline.UpdateInterval = TimeSpan.FromSeconds(int.Parse(UpdateInterval));
+				exchangeCalendarTimeline.Color = GetColor();
+				exchangeCalendarTimeline.AccessToken = credentials.i;
+				if (base.State.EditedTimeline == null)
+				{
+					base.State.AddTimeline(exchangeCalendarTimeline);
+				}
+				else
+				{
+					base.State.UpdateTimeline(exchangeCalendarTimeline);
+				}
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Error = ex;
+				return false;
+			}
+		}
 
 		private bool ValidateOnDispatcher()
 		{
