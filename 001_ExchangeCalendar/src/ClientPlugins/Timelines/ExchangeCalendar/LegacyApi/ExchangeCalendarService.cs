@@ -30,7 +30,17 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.LegacyApi
 				MaxEntriesReturned = EmbeddedData.GetInt(13),
 				MaxEntriesReturnedSpecified = true
 			};
-			return FindCalendarItems(exchangeServicePortTypeClient, item);
+			try
+			{
+				IEnumerable<CalendarItemType> calendarItems = FindCalendarItems(exchangeServicePortTypeClient, item);
+				exchangeServicePortTypeClient.Close();
+				return calendarItems;
+			}
+			catch
+			{
+				exchangeServicePortTypeClient.Abort();
+				throw;
+			}
 		}
 
 		private static IEnumerable<CalendarItemType> FindCalendarItems(ExchangeServicePortTypeClient exchangeServicePortTypeClient, CalendarViewType calendarView)
