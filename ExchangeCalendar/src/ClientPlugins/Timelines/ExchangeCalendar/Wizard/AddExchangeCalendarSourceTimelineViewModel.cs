@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Windows.Threading;
 using ClientPlugins.Timelines.ExchangeCalendar.LegacyApi;
 using Finkit.ManicTime.Client.Main.Views;
 using Finkit.ManicTime.Client.Views;
@@ -66,7 +65,7 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 			}
 			set
 			{
-				if (!(updateInterval == value))
+				if (updateInterval != value)
 				{
 					updateInterval = value;
 					OnPropertyChanged(StringResources.GetString(28275));
@@ -82,7 +81,7 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 			}
 			set
 			{
-				if (!(title == value))
+				if (title != value)
 				{
 					title = value;
 					OnPropertyChanged(StringResources.GetString(28284));
@@ -138,14 +137,14 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 			}
 		}
 
-		public AddExchangeCalendarSourceTimelineViewModel(ITimelineFactory timelineFactory, ITimelineEntityFactory timelineEntityFactory, Office365Credentials credentials, Office365Authentication authentication, Office365CalendarService office365CalenderService, IPE iIpe, GlobalAppSettings globalAppSettings)
+		public AddExchangeCalendarSourceTimelineViewModel(ITimelineFactory timelineFactory, ITimelineEntityFactory timelineEntityFactory, Office365Credentials credentials, Office365Authentication authentication, Office365CalendarService calendarService, IPE ipe, GlobalAppSettings globalAppSettings)
 		{
 			this.timelineFactory = timelineFactory;
 			this.timelineEntityFactory = timelineEntityFactory;
 			this.credentials = credentials;
 			this.authentication = authentication;
-			calendarService = office365CalenderService;
-			ipe = iIpe;
+			this.calendarService = calendarService;
+			this.ipe = ipe;
 			this.globalAppSettings = globalAppSettings;
 			base.Name = Translation.Current[StringResources.GetString(28210)];
 			Title = Translation.Current[StringResources.GetString(28210)];
@@ -175,7 +174,7 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 			{
 				Title = ((!string.IsNullOrEmpty(base.State.EditedTimeline.DisplayName)) ? base.State.EditedTimeline.DisplayName : Translation.Current[StringResources.GetString(28184)]);
 				UpdateInterval = base.State.EditedTimeline.UpdateInterval.TotalSeconds.ToString();
-				ExchangeCalendarTimeline exchangeCalendarTimeline = (ExchangeCalendarTimeline)(object)base.State.EditedTimeline;
+				ExchangeCalendarTimeline exchangeCalendarTimeline = (ExchangeCalendarTimeline)base.State.EditedTimeline;
 				// A timeline saved without a token leaves the current global credentials as they
 				// are.
 				if (exchangeCalendarTimeline.AccessToken != null)
@@ -227,7 +226,7 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 		{
 			if (base.State.EditedTimeline != null)
 			{
-				return ((ExchangeCalendarTimeline)(object)base.State.EditedTimeline).Color;
+				return ((ExchangeCalendarTimeline)base.State.EditedTimeline).Color;
 			}
 			// New timelines get a fixed default color; edited ones keep the color they already
 			// have.
@@ -285,7 +284,7 @@ namespace ClientPlugins.Timelines.ExchangeCalendar.Wizard
 
 		private bool ValidateOnDispatcher()
 		{
-			return ((DispatcherObject)Application.Current).Dispatcher.Invoke(Validate);
+			return Application.Current.Dispatcher.Invoke(Validate);
 		}
 
 		/// <summary>
