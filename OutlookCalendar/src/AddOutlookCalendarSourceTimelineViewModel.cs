@@ -140,24 +140,22 @@ namespace ClientPlugins.Timelines.OutlookCalendar.Wizard
 		public override void OnViewLoaded(bool isReloaded)
 		{
 			base.OnViewLoaded(isReloaded);
-			List<OutlookCalendarModelItem> list = (from x in OutlookCalendarImporter.GetAllCalendarFolders()
+			OutlookCalendars = (from x in OutlookCalendarImporter.GetAllCalendarFolders()
 				select new OutlookCalendarModelItem
 				{
 					OutlookCalendarFolder = x
 				}).ToList();
-			OutlookCalendars = list;
 			// A single available calendar is ticked automatically, so the user doesn't have to
 			// pick it.
 			if (OutlookCalendars.Count() == 1)
 			{
-				OutlookCalendarModelItem item = OutlookCalendars[0];
-				item.IsChecked = true;
+				OutlookCalendars[0].IsChecked = true;
 			}
 			// When editing, the timeline's stored calendars, title, interval and category setting
 			// override the defaults set in the constructor. Calendars are matched by folder id.
 			if (base.State.EditedTimeline != null)
 			{
-				OutlookCalendars.Where((OutlookCalendarModelItem c) => ((OutlookCalendarTimeline)base.State.EditedTimeline).OutlookCalendars.Any((OutlookCalendar w) => w.OutlookCalendarId == c.OutlookCalendarFolder.Id)).Each(delegate(OutlookCalendarModelItem y)
+				OutlookCalendars.Where((OutlookCalendarModelItem c) => ((OutlookCalendarTimeline)base.State.EditedTimeline).OutlookCalendars.Any((OutlookCalendar calendar) => calendar.OutlookCalendarId == c.OutlookCalendarFolder.Id)).Each(delegate(OutlookCalendarModelItem y)
 				{
 					y.IsChecked = true;
 				});
@@ -186,7 +184,7 @@ namespace ClientPlugins.Timelines.OutlookCalendar.Wizard
 			{
 				// SingleOrDefault throws if the same calendar id appears twice in the timeline.
 				// Inside SaveChanges that exception ends up in Error.
-				OutlookCalendar outlookCalendar = ((OutlookCalendarTimeline)base.State.EditedTimeline).OutlookCalendars.SingleOrDefault((OutlookCalendar aa) => aa.OutlookCalendarId == outlookCalendarId);
+				OutlookCalendar outlookCalendar = ((OutlookCalendarTimeline)base.State.EditedTimeline).OutlookCalendars.SingleOrDefault((OutlookCalendar calendar) => calendar.OutlookCalendarId == outlookCalendarId);
 				if (outlookCalendar != null)
 				{
 					return outlookCalendar.Color;
@@ -194,7 +192,7 @@ namespace ClientPlugins.Timelines.OutlookCalendar.Wizard
 			}
 			// Calendars the edited timeline didn't already contain fall back to mid-grey (128,
 			// 128, 128). Existing calendars keep their saved colour.
-			return ColorHelper.RgbValuesToColor((byte)128, (byte)128, (byte)128);
+			return ColorHelper.RgbValuesToColor(128, 128, 128);
 		}
 
 		private bool SaveChanges()
@@ -203,12 +201,11 @@ namespace ClientPlugins.Timelines.OutlookCalendar.Wizard
 			{
 				List<OutlookCalendar> selectedCalendars = (from x in OutlookCalendars
 					where x.IsChecked
-					select x into y
 					select new OutlookCalendar
 					{
-						Name = y.OutlookCalendarFolder.Name,
-						OutlookCalendarId = y.OutlookCalendarFolder.Id,
-						Color = GetColorByCalendarId(y.OutlookCalendarFolder.Id)
+						Name = x.OutlookCalendarFolder.Name,
+						OutlookCalendarId = x.OutlookCalendarFolder.Id,
+						Color = GetColorByCalendarId(x.OutlookCalendarFolder.Id)
 					}).ToList();
 				// With no calendar ticked, the save fails without setting Error.
 				if (selectedCalendars.Count() == 0)
@@ -230,27 +227,23 @@ namespace ClientPlugins.Timelines.OutlookCalendar.Wizard
 				outlookCalendarTimeline.OutlookCalendars = selectedCalendars;
 				outlookCalendarTimeline.UseCategories = UseCategories;
 				outlookCalendarTimeline.SourceAddress = "";
-				List<OutlookCalendar> list = selectedCalendars;
-				bool useCategories = UseCategories;
-				Func<Group> createGroupFunc = () => timelineEntityFactory.Create<Group>((Timeline)outlookCalendarTimeline);
-				Func<Activity> createActivityFunc = () => timelineEntityFactory.Create<Activity>((Timeline)outlookCalendarTimeline);
-				DateTimeOffset now = Clock.Now();
-				DateTime dateTime = now.Date;
+				Func<Group> createGroupFunc = () => timelineEntityFactory.Create<Group>(outlookCalendarTimeline);
+				Func<Activity> createActivityFunc = () => timelineEntityFactory.Create<Activity>(outlookCalendarTimeline);
+				DateTime today = Clock.Now().Date;
 				// The clock is read a second time here. If midnight passes between the two reads,
 				// the range can span two days.
-				now = Clock.Now();
-				now = now.AddDays(1.0);
+				DateTime tomorrow = Clock.Now().AddDays(1.0).Date;
 				// The test import covers today's local midnight up to tomorrow's midnight and
 				// honours the configured day start shift. If it throws, the catch below runs
 				// before the timeline is added or updated, so the state stays unchanged.
-				OutlookCalendarImporter.GetEvents(list, useCategories, createGroupFunc, createActivityFunc, dateTime, now.Date, _globalAppSettings.GetSnapshot(null).GetDayStartShiftAsTimeSpan());
+				OutlookCalendarImporter.GetEvents(selectedCalendars, UseCategories, createGroupFunc, createActivityFunc, today, tomorrow, _globalAppSettings.GetSnapshot(null).GetDayStartShiftAsTimeSpan());
 				if (base.State.EditedTimeline == null)
 				{
-					base.State.AddTimeline((Timeline)outlookCalendarTimeline);
+					base.State.AddTimeline(outlookCalendarTimeline);
 				}
 				else
 				{
-					base.State.UpdateTimeline((Timeline)outlookCalendarTimeline);
+					base.State.UpdateTimeline(outlookCalendarTimeline);
 				}
 				return true;
 			}
