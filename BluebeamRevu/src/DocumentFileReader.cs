@@ -9,11 +9,11 @@ internal static class DocumentFileReader
         // Header fields before the record count are read only to advance the stream.
         reader.ReadUInt32();
         reader.ReadInt64();
-        var size = reader.ReadUInt32();
+        var count = reader.ReadUInt32();
 
         // The count comes from the file; each record is preceded by eight bytes and one byte that
         // are skipped.
-        return Enumerable.Range(1, (int)size).Select(
+        return Enumerable.Range(1, (int)count).Select(
             _ =>
             {
                 reader.ReadInt64();

@@ -30,13 +30,13 @@ namespace Plugins.AutoDeskInventor
         {
             try
             {
-                var document = QueryActiveProject();
-                _cachedProjects[application.Title] = document;
+                var document = QueryActiveDocument();
+                _cachedDocuments[application.Title] = document;
                 return document;
             }
             catch (COMException ex) when ((uint)ex.HResult == RpcServerCallRetryLater)
             {
-                return _cachedProjects.TryGetValue(application.Title, out var cached) ? cached : null;
+                return _cachedDocuments.TryGetValue(application.Title, out var cached) ? cached : null;
             }
             catch (Exception ex)
             {
@@ -44,7 +44,7 @@ namespace Plugins.AutoDeskInventor
                 return null;
             }
         }
-        private DocumentInfo QueryActiveProject()
+        private DocumentInfo QueryActiveDocument()
         {
             dynamic app = null;
             try
@@ -72,6 +72,6 @@ namespace Plugins.AutoDeskInventor
                 }
             }
         }
-        private readonly Dictionary<string, DocumentInfo> _cachedProjects = new Dictionary<string, DocumentInfo>();
+        private readonly Dictionary<string, DocumentInfo> _cachedDocuments = new Dictionary<string, DocumentInfo>();
     }
 }

@@ -22,7 +22,7 @@ namespace Plugins.BluebeamRevu
         /// Per process id, the last write time of the history file when it was last parsed; a newer
         /// write time triggers a reparse.
         /// </summary>
-        private readonly Dictionary<int, DateTime> _oldestBaseDocInfoRead = new Dictionary<int, DateTime>();
+        private readonly Dictionary<int, DateTime> _lastBaseDocInfoRead = new Dictionary<int, DateTime>();
         /// <summary>
         /// Parsed history per process id, keyed by lowercased file name; an empty dictionary
         /// records that the file was missing.
@@ -134,7 +134,7 @@ namespace Plugins.BluebeamRevu
             // keep the cached map.
             if (CollectionExtensions.GetValueOrDefault(BaseDocInfosByPid, applicationProcessId) != null
                 && file.LastWriteTimeUtc
-                   <= CollectionExtensions.GetValueOrDefault(_oldestBaseDocInfoRead, applicationProcessId))
+                   <= CollectionExtensions.GetValueOrDefault(_lastBaseDocInfoRead, applicationProcessId))
             {
                 return;
             }
@@ -145,14 +145,14 @@ namespace Plugins.BluebeamRevu
                 .Select(
                     docInfo => new
                     {
-                        First = docInfo.FileName.ToLower(),
-                        Second = docInfo
+                        Key = docInfo.FileName.ToLower(),
+                        DocInfo = docInfo
                     })
-                .GroupBy(x => x.First)
-                .Select(x => x.OrderByDescending(entry => entry.Second.LastModified).First())
-                .ToReadOnlyDictionary(x => x.First, x => x.Second);
+                .GroupBy(x => x.Key)
+                .Select(x => x.OrderByDescending(entry => entry.DocInfo.LastModified).First())
+                .ToReadOnlyDictionary(x => x.Key, x => x.DocInfo);
 
-            _oldestBaseDocInfoRead[applicationProcessId] = file.LastWriteTimeUtc;
+            _lastBaseDocInfoRead[applicationProcessId] = file.LastWriteTimeUtc;
         }
 
         private DocumentRecord[] ReadBaseDocInfos(FileInfo file)
